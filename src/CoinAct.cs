@@ -37,7 +37,7 @@ public class CoinAct : MonoBehaviour {
 	/// reload.
 	/// </summary>
 	private int timeLeft,a,level=1,klevel = 1;
-	private int totalOpp;
+	public int totalOpp;
 	public GUIStyle BoosterStyle = new GUIStyle();
 	public Rect BoosterRect;
 
