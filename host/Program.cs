@@ -78,6 +78,10 @@ public static class Program {
 		foreach (GameObject go in GameObject.all.Where (g => g.transform.position.Equals (Vector3.zero))) {
 			view.AppendLine ("shown " + go.name);
 		}
+		// Sound is not drawn, so each AudioSource says whether it plays and how far it has played.
+		foreach (GameObject go in GameObject.all.Where (g => g.audio != null)) {
+			view.AppendLine (string.Format ("sound {0} {1} {2:0.00}", go.name, go.audio.isPlaying ? "playing" : "paused", go.audio.time));
+		}
 		GUI.drawn.ForEach (d => view.AppendLine (d));
 		return view.ToString ();
 	}

@@ -410,9 +410,11 @@ public class CoinAct : MonoBehaviour {
 			BoosterStyle.normal.background = (Texture2D)Resources.Load("boostTank_0");
 		}
 
-		// This runs every frame, so audio.Play restarts the clip each frame while sound is on.
+		// This runs every frame, so the clip is started only when it is not playing already.
 		if (PlayerPrefs.GetInt ("SoundOff") == 0) {
-			audio.Play ();
+			if (!audio.isPlaying) {
+				audio.Play ();
+			}
 			click = (AudioClip)Resources.Load ("click");
 		} else {
 			audio.Pause();

@@ -499,5 +499,25 @@ public class MainMenuScript : MonoBehaviour {
 		mainSceen = true;
 	}
 
+	/// <summary>
+	/// The sound button: flips soundBool and writes "SoundOff" (1 off, 0 on), as Awake reads it.
+	/// </summary>
+	void ToggleSound()
+	{
+		soundBool = !soundBool;
+		if(soundBool)
+		{
+			PlayerPrefs.SetInt("SoundOff",0);
+			sound.normal.background = (Texture2D) Resources.Load("soundOn");
+			bike.audio.Play();
+		}
+		else
+		{
+			PlayerPrefs.SetInt("SoundOff",1);
+			bike.audio.Pause();
+			sound.normal.background = (Texture2D) Resources.Load("soundOff");
+		}
+	}
+
 
 }

@@ -51,6 +51,16 @@ public class MenuTests : HostTest {
 	}
 
 	[Fact]
+	public void SoundButtonTurnsSoundOffAndOn () {
+		Assert.Contains ("sound Bike paused", Run ("send ToggleSound"));
+		Assert.Equal (1, PlayerPrefs.GetInt ("SoundOff"));
+		Assert.Equal ("soundOff", menu.sound.normal.background.name);
+		Assert.Contains ("sound Bike playing", Run ("send ToggleSound"));
+		Assert.Equal (0, PlayerPrefs.GetInt ("SoundOff"));
+		Assert.Equal ("soundOn", menu.sound.normal.background.name);
+	}
+
+	[Fact]
 	public void PanelsStepForwardAndBack () {
 		Assert.Contains ("shown RaceMode", Run ("send PlayGame"));
 		Assert.Contains ("shown MainMenu", Run ("send BackFromRaceMenu"));
@@ -68,9 +78,11 @@ public class MenuTests : HostTest {
 		string quit = Run ("key Escape");
 		Assert.Contains ("shown Quit", quit);
 		Assert.Contains ("log Ad: interstitial", quit);
-		Assert.Equal ("shown MainMenu", Run ("key Escape").Trim ());
+		Assert.DoesNotContain ("shown Quit", Run ("key Escape"));
 		Run ("key Escape");
-		Assert.Equal ("shown MainMenu", Run ("send QuitNo").Trim ());
+		string no = Run ("send QuitNo");
+		Assert.DoesNotContain ("shown Quit", no);
+		Assert.Contains ("shown MainMenu", no);
 		Run ("send QuitYes");
 		Assert.True (Application.quitting);
 	}

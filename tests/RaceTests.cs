@@ -50,4 +50,11 @@ public class RaceTests : HostTest {
 		Assert.Contains ("scene Scene", Run ("click 280 270"));
 		Assert.Contains ("scene MainMenu", Run ("key C", "click 520 270"));
 	}
+
+	[Fact]
+	public void RaceSoundRunsOnOrPausesBySoundOff () {
+		Assert.Contains ("sound Player playing 1.00", Run ("send PlayLevel1", "frames 50"));
+		Program.Start ();
+		Assert.Contains ("sound Player paused", Run ("send ToggleSound", "send PlayLevel1", "frames 50"));
+	}
 }
