@@ -207,7 +207,11 @@ namespace UnityEngine {
 			return new Rect (r.x + o.x, r.y + o.y, r.width, r.height);
 		}
 
-		public static void BeginGroup (Rect r) { groups.Push (new Vector2 (Place (r).x, Place (r).y)); }
+		public static void BeginGroup (Rect r) {
+			Rect corner = Place (r);
+			groups.Push (new Vector2 (corner.x, corner.y));
+		}
+
 		public static void EndGroup () { groups.Pop (); }
 
 		public static void DrawTexture (Rect r, Texture2D image) {
