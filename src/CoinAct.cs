@@ -118,8 +118,7 @@ public class CoinAct : MonoBehaviour {
 		level = PlayerPrefs.GetInt ("LevelSelected");
 		klevel = PlayerPrefs.GetInt ("KnockOutLevel");
 
-		// totalOpp is the denominator shown next to the position, and the rival bikes ride only where
-		// it counts them. Common ranks against three
+		// totalOpp is the denominator by the position, and sets which bikes ride. Common ranks against three
 		// bikes whatever this value is. A Knockout value outside 0 and 1, or a klevel outside 1 to
 		// 3, leaves it at 0.
 		if (PlayerPrefs.GetInt ("Knockout") == 0) 
