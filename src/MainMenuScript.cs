@@ -118,9 +118,9 @@ public class MainMenuScript : MonoBehaviour {
 		KnockoutBtn = new Rect(Screen.width*0.5f-Screen.width*0.15f,Screen.height*0.68f-Screen.height*0.1f,Screen.width*0.3f,Screen.height*0.05f);
 		TimeBeatBtn = new Rect(Screen.width*0.5f-Screen.width*0.15f,Screen.height*0.58f-Screen.height*0.1f,Screen.width*0.3f,Screen.height*0.05f);
 		
-		Level1Btn = new Rect(Screen.width*0.25f-Screen.width*0.1f,Screen.height*0.5f-Screen.width*0.09f,Screen.width*0.18f,Screen.width*0.18f);
-		Level2Btn = new Rect(Screen.width*0.5f-Screen.width*0.1f,Screen.height*0.5f-Screen.width*0.09f,Screen.width*0.18f,Screen.width*0.18f);
-		Level3Btn = new Rect(Screen.width*0.75f-Screen.width*0.1f,Screen.height*0.5f-Screen.width*0.09f,Screen.width*0.18f,Screen.width*0.18f);
+		Level1Btn = new Rect(Screen.width*0.25f-Screen.width*0.09f,Screen.height*0.5f-Screen.width*0.09f,Screen.width*0.18f,Screen.width*0.18f);
+		Level2Btn = new Rect(Screen.width*0.5f-Screen.width*0.09f,Screen.height*0.5f-Screen.width*0.09f,Screen.width*0.18f,Screen.width*0.18f);
+		Level3Btn = new Rect(Screen.width*0.75f-Screen.width*0.09f,Screen.height*0.5f-Screen.width*0.09f,Screen.width*0.18f,Screen.width*0.18f);
 		
 		BackBtn = new Rect(Screen.width*0.055f,Screen.height*0.75f-Screen.height*0.08f,Screen.width*0.18f,Screen.height*0.07f);
 		
