@@ -36,7 +36,7 @@ public class CoinAct : MonoBehaviour {
 	/// level and klevel come from PlayerPrefs in Start and are read again only after a scene
 	/// reload.
 	/// </summary>
-	private int timeLeft,a,level=1,klevel = 1;
+	private int timeLeft,pausedTimeLeft,level=1,klevel = 1;
 	public int totalOpp;
 	public GUIStyle BoosterStyle = new GUIStyle();
 	public Rect BoosterRect;
@@ -158,8 +158,8 @@ public class CoinAct : MonoBehaviour {
 			GUI.DrawTexture (pausePos, pauseStyle.normal.background);
 			if (GUI.Button (new Rect (w * .035f, h * .035f, w * .14f, w * .14f),string.Empty, dumyStyle)) {
 				audio.PlayOneShot (click);
-				// a holds the timeLeft value from the moment of pausing.
-				a = timeLeft;
+				// Keeps the time left at the moment of pausing.
+				pausedTimeLeft = timeLeft;
 				// timeScale 0 freezes physics and Update-driven motion, but OnGUI keeps running so
 				// the pause screen stays responsive.
 				Time.timeScale = 0;
