@@ -22,7 +22,7 @@ public class CoinAct : MonoBehaviour {
 	private GUIStyle menuStyle = new GUIStyle();
 	private GUIStyle dumyStyle = new GUIStyle();
 
-	private Rect dpGrp,timePos,coinGPos,pausePos,grpRect,pauseDialoguePos,resumePos,menuPos,newGamePos;
+	private Rect dpGrp,timePos,positionPos,pausePos,grpRect,pauseDialoguePos,resumePos,menuPos,newGamePos;
 
 	/// <summary>
 	/// pauseBoolean limits the pause interstitial to one per pause; it is set back to true on
@@ -103,7 +103,7 @@ public class CoinAct : MonoBehaviour {
 		// is not picked up.
 		dpGrp = new Rect(w * .02f, h * .02f, w * .5f, w * .5f);
 		timePos = new Rect (0, dpGrp.height * .12f, dpGrp.width * .4f, dpGrp.width * .1f);
-		coinGPos = new Rect(Screen.width * .25f + dpGrp.width * .08f, dpGrp.height * .2f, dpGrp.width * .1f, dpGrp.width * .1f);
+		positionPos = new Rect(Screen.width * .25f + dpGrp.width * .08f, dpGrp.height * .2f, dpGrp.width * .1f, dpGrp.width * .1f);
 		pausePos = new Rect (0, h * .035f, w * .42f, w * .14f);
 		grpRect = new Rect (0, 0, w, h);
 		pauseDialoguePos = new Rect (Screen.width * .15f, .15f * Screen.height, Screen.width * .7f, Screen.height * .7f);
@@ -183,7 +183,7 @@ public class CoinAct : MonoBehaviour {
 			if (PlayerPrefs.GetInt ("Knockout") != 2) {
 			    // Distance left is the player's distance value minus its current z, truncated
 			    // toward zero.
-			    GUI.Label (coinGPos, string.Empty + gameObject.GetComponent<Common> ().position + " / " + totalOpp, labels);
+			    GUI.Label (positionPos, string.Empty + gameObject.GetComponent<Common> ().position + " / " + totalOpp, labels);
 				GUI.Label (new Rect (Screen.width * .25f + dpGrp.width * .12f, dpGrp.height * 0.12f, dpGrp.width * .1f, dpGrp.width * .1f), string.Empty + ((int)(gameObject.GetComponent<MotorControl>().distance - transform.position.z)),labels);
 			}
 			else 
